@@ -42,11 +42,12 @@ namespace LANNOTRA
    
             rs.AddAccessRule(rar);//add the abstract ACE to the security object
 
+            RegistryKey key = null;
             try
             {
                 // Opened read-only only to test for an existing value; the write goes through the
                 // handle reopened below.
-                RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(hostApp, false);
+                key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(hostApp, false);
                 if (key == null)
                     key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(hostApp);
 
@@ -60,6 +61,7 @@ namespace LANNOTRA
                     {
                         // The first handle is read-only, so SetValue needs this writable handle.
                         // It needs administrator rights, and any failure ends in the catch.
+                        key.Close();
                         key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(hostApp, RegistryKeyPermissionCheck.ReadWriteSubTree);
                         keyValue = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(hostApp, RegistryKeyPermissionCheck.ReadWriteSubTree);
 
@@ -79,12 +81,17 @@ namespace LANNOTRA
                             key.SetValue(fileName, 8000, RegistryValueKind.DWord);
                         }
 
-                        key.Close();
+                        ((RegistryKey)keyValue).Close();
                     }
                 }
             }
             catch (Exception e)
             { Console.WriteLine(e); }
+            finally
+            {
+                if (key != null)
+                    key.Close();
+            }
 
             #endregion
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Reflection;
 using Microsoft.Win32;
 using Xunit;
@@ -9,6 +10,8 @@ namespace LANNOTRA.Tests
     {
         const string File = "DCON_Utility_Pro_PC.exe";
         static readonly FieldInfo Os = typeof(Environment).GetField("os", BindingFlags.NonPublic | BindingFlags.Static);
+        static readonly ICollection Open = (ICollection)typeof(RegistryKey).Assembly.GetType("Microsoft.Win32.KeyHandler")
+            .GetField("key_to_handler", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         readonly object reported = Os.GetValue(null);
         readonly string hostApp = (Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : "SOFTWARE")
             + @"\Microsoft\Internet Explorer\MAIN\FeatureControl\FEATURE_BROWSER_EMULATION";
@@ -26,7 +29,9 @@ namespace LANNOTRA.Tests
         object FixOn(int major, int minor)
         {
             Os.SetValue(null, new OperatingSystem(PlatformID.Win32NT, new Version(major, minor)));
+            int open = Open.Count;
             Registry.FixReigstry("x");
+            Assert.Equal(open, Open.Count);
             using (RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(hostApp))
             {
                 return key.GetValue(File);
